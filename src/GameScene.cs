@@ -352,7 +352,8 @@ public sealed class GameScene : FSMState<SceneManager>
             var player = players.Find(p => p.UserID == userId);
             if (player != null)
             {
-
+                player.OnMove(x, z, dir);
+                player.BallController.Shoot();
             }
         }
     }

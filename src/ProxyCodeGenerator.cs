@@ -273,6 +273,11 @@ public class SyncList<T> : ISyncList, IList<T>
     #region Command 처리
     void WriteCommand(SyncListOperation op, int itemIndex, T item)
     {
+        var buffer = new SyncBuffer();
+        buffer.WriteByte((byte)op);
+        buffer.WriteInt(itemIndex);
+        SerializeItem(buffer, item);
+        m_CommandList.Add(buffer);
     }
 
     void WriteCommand(SyncListOperation op, int itemIndex)
@@ -533,4 +538,19 @@ public class SyncVarData
     public object v;
     public FieldInfo Field;
     public Delegate MethodDelegate;
+}
+
+public static class ProxyCodeGenerator
+{
+    // FNV-1a over "Type.Method(Param,...)": the same number in every process.
+    public static int GetMethodHashCode(MethodInfo method)
+    {
+        string signature = method.DeclaringType.Name + "." + method.Name + "(" + string.Join(",", method.GetParameters().Select(p => p.ParameterType.Name)) + ")";
+        uint hash = 2166136261;
+        foreach (char c in signature)
+        {
+            hash = (hash ^ c) * 16777619;
+        }
+        return (int)hash;
+    }
 }

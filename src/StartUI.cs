@@ -327,7 +327,7 @@ public class StartUI : MonoBehaviour
         // The gem balance is checked again at confirm time; too few gems closes the box with no
         // change.
         Singleton<UIManagers>.Instance.ShowMessageBox("", (r) => { 
-            if(r == MessageBoxEventType.eYes){
+            if(r == MessageBoxEventType.eOk){
                 if(buyPrice <= Singleton<GlobalData>.Instance.GlobalGameData.Gem){
                     Singleton<GlobalData>.Instance.AddGem(-buyPrice);
                     Singleton<GlobalData>.Instance.AddPurchaseCharacter(id);

@@ -1,0 +1,8 @@
+public enum IntersectDir
+{
+    None,
+    Top,
+    Bottom,
+    Left,
+    Right
+}

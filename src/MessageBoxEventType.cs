@@ -1,0 +1,5 @@
+public enum MessageBoxEventType
+{
+    eOk,
+    eCancel
+}

@@ -1,0 +1,8 @@
+public class MoveData
+{
+    public int UserId;
+    public float X;
+    // Carries z.
+    public float Y;
+    public float Dir;
+}

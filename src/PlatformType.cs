@@ -1,0 +1,6 @@
+public enum PlatformType
+{
+    None,
+    Android,
+    IOS
+}

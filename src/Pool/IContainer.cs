@@ -1,0 +1,9 @@
+namespace Pool
+{
+    public interface IContainer
+    {
+        void Clear(string groupName);
+        void AllClear();
+        void AllCompaction();
+    }
+}

@@ -1,0 +1,4 @@
+public class UserRankEvent
+{
+    public int Rank;
+}

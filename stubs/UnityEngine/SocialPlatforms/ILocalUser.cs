@@ -1,0 +1,13 @@
+// Stand-in for Unity's UnityEngine.SocialPlatforms.ILocalUser (the engine can't be had here).
+using System;
+
+namespace UnityEngine.SocialPlatforms
+{
+    public interface ILocalUser
+    {
+        bool authenticated { get; }
+        string userName { get; }
+
+        void Authenticate(Action<bool> callback);
+    }
+}
