@@ -1,12 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// A bot: chases a random living player and shoots when it is near and ahead. Idle with a remote
-/// server, where OnMove places it.
+/// A bot: leaves warned panels, chases a random living player and shoots when it is near. Idle
+/// with a remote server, where OnMove places it.
 /// </summary>
 public class AIPlayer : Player
 {
     private float shotRange = 6f;
+    private float keepAway = 2f;
 
     private Player target;
     private float retargetTime;
@@ -16,6 +17,13 @@ public class AIPlayer : Player
     {
         if (GameScene.UseRemoteServer || !BallController.GameStarted || BallController.isDead)
         {
+            return;
+        }
+
+        // Off a warned panel first, toward the map's middle, which never drops.
+        if (DropMap.Threatens(transform.position))
+        {
+            BallController.Direction = new Vector3(-transform.position.x, 0f, -transform.position.z);
             return;
         }
 
@@ -33,11 +41,15 @@ public class AIPlayer : Player
 
         Vector3 toTarget = target.transform.position - transform.position;
         toTarget.y = 0f;
-        BallController.Direction = toTarget;
+        // Bots stop short of the target instead of piling onto it, but keep facing it.
+        BallController.Direction = toTarget.magnitude > keepAway ? toTarget : Vector3.zero;
+        if (toTarget != Vector3.zero)
+        {
+            transform.rotation = Quaternion.LookRotation(toTarget);
+        }
 
         // A random pause between shots keeps bots beatable.
-        if (BallController.heldBall != null && Time.time >= nextShotTime &&
-            toTarget.magnitude < shotRange && Vector3.Dot(transform.forward, toTarget.normalized) > 0.9f)
+        if (BallController.heldBall != null && Time.time >= nextShotTime && toTarget.magnitude < shotRange)
         {
             BallController.Shoot();
             nextShotTime = Time.time + Random.Range(0.5f, 2f);

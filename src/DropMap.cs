@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -9,9 +10,31 @@ public class DropMap : MonoBehaviour
 {
     public static float alamTime = 2f;
 
+    private static List<DropMap> warned = new List<DropMap>();
+
     private void Start()
     {
+        warned.Add(this);
         StartCoroutine(CoDrop());
+    }
+
+    private void OnDestroy()
+    {
+        warned.Remove(this);
+    }
+
+    // True when pos stands on a panel that is warned or already falling; bots use it to flee.
+    public static bool Threatens(Vector3 pos)
+    {
+        foreach (var drop in warned)
+        {
+            Bounds b = drop.GetComponent<BoxCollider>().bounds;
+            if (pos.x >= b.min.x && pos.x <= b.max.x && pos.z >= b.min.z && pos.z <= b.max.z)
+            {
+                return true;
+            }
+        }
+        return false;
     }
 
     private IEnumerator CoDrop()

@@ -101,11 +101,6 @@ public class NettyClient
             base.ChannelInactive(ctx);
         }
 
-        public override void ExceptionCaught(IChannelHandlerContext ctx, Exception e)
-        {
-            Debug.LogWarning("DBG " + e);
-        }
-
         protected override void ChannelRead0(IChannelHandlerContext ctx, IByteBuffer msg)
         {
             ReceivePacketHandler.Receive_GamePacket(null, msg);

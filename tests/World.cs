@@ -10,9 +10,9 @@ using Xunit;
 // Test helper: a fresh world with the scene as MainScene builds it, driven as a player drives it.
 public static class World
 {
-    public static readonly string PrefsFile = Path.Combine(Path.GetTempPath(), "snowball-tests-prefs.json");
+    public static readonly string PrefsFile = Path.Combine(Path.GetTempPath(), "snowball-tests-" + System.Environment.ProcessId + ".json");
 
-    public static void Start(string nickName = "Tester", int gem = 0, int rating = 0)
+    public static void Start(string nickName = "Tester", int gem = 0, int rating = 0, float seconds = 1f)
     {
         Simulation.Reset();
         CharacterTable.TableData.Clear();
@@ -32,7 +32,7 @@ public static class World
             PlayerPrefs.SetString(GlobalData.GAMEDATA_KEY, JsonUtility.ToJson(new GameData { NickName = nickName, Gem = gem, Rating = rating }));
         }
         MainScene.Load();
-        Simulation.Run(1f);
+        Simulation.Run(seconds);
     }
 
     public static GameObject Find(string name)

@@ -64,6 +64,7 @@ namespace UnityEngine
             routines.Clear();
             Physics.touching.Clear();
             Resources.assets.Clear();
+            Input.Reset();
             now = fixedTime = 0;
             tick = Time.frameCount = 0;
         }
