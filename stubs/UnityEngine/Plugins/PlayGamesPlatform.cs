@@ -24,10 +24,7 @@ namespace GooglePlayGames
 
         public void ShowLeaderboardUI(string boardId)
         {
-            if (bestScores.TryGetValue(boardId, out var score))
-            {
-                Console.WriteLine($"[Leaderboard {boardId}] {localUser.userName}: {score}");
-            }
+            Console.WriteLine($"[Leaderboard {boardId}] " + (bestScores.TryGetValue(boardId, out var score) ? $"{localUser.userName}: {score}" : "no scores yet"));
         }
 
         public void ReportScore(long score, string boardId, Action<bool> callback)
