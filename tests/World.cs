@@ -14,6 +14,11 @@ public static class World
 
     public static void Start(string nickName = "Tester", int gem = 0, int rating = 0, float seconds = 1f)
     {
+        // A match left running by an earlier test is left as the program leaves it.
+        if (Singleton<SceneManager>.Instance != null && Singleton<SceneManager>.Instance.CurrentState() is GameScene)
+        {
+            GameScene.Instance.Exit(Singleton<SceneManager>.Instance);
+        }
         Simulation.Reset();
         CharacterTable.TableData.Clear();
         ConfigurationTable.TableData.Clear();
