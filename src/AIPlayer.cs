@@ -7,11 +7,12 @@ using UnityEngine;
 public class AIPlayer : Player
 {
     private float shotRange = 6f;
-    private float keepAway = 2f;
+    private float keepAway = 4f;
 
     private Player target;
     private float retargetTime;
     private float nextShotTime;
+    private bool fleeing;
 
     protected new void Update()
     {
@@ -20,10 +21,16 @@ public class AIPlayer : Player
             return;
         }
 
-        // Off a warned panel first, toward the map's middle, which never drops.
+        // Off a warned panel first, all the way to the map's middle, which never drops.
         if (DropMap.Threatens(transform.position))
         {
-            BallController.Direction = new Vector3(-transform.position.x, 0f, -transform.position.z);
+            fleeing = true;
+        }
+        if (fleeing)
+        {
+            Vector3 home = new Vector3(-transform.position.x, 0f, -transform.position.z);
+            fleeing = home.magnitude > 1f;
+            BallController.Direction = home;
             return;
         }
 
@@ -39,18 +46,25 @@ public class AIPlayer : Player
             return;
         }
 
+        // A target in the air may be over a gap: wait for it to land. Bots keep about keepAway from
+        // the target; closer, two held balls would meet and break each other.
         Vector3 toTarget = target.transform.position - transform.position;
+        bool grounded = Mathf.Abs(toTarget.y) < 0.3f;
         toTarget.y = 0f;
-        // Bots stop short of the target instead of piling onto it, but keep facing it.
-        BallController.Direction = toTarget.magnitude > keepAway ? toTarget : Vector3.zero;
-        if (toTarget != Vector3.zero)
+        float distance = toTarget.magnitude;
+        BallController.Direction = !grounded ? Vector3.zero :
+            distance > keepAway ? toTarget : distance < keepAway - 1f ? -toTarget : Vector3.zero;
+        if (distance == 0f)
         {
-            transform.rotation = Quaternion.LookRotation(toTarget);
+            return;
         }
 
-        // A random pause between shots keeps bots beatable.
-        if (BallController.heldBall != null && Time.time >= nextShotTime && toTarget.magnitude < shotRange)
+        // Bots stand side-on and turn to aim only to shoot, so their held ball doesn't screen them
+        // and duels end. A random pause between shots keeps bots beatable.
+        transform.rotation = Quaternion.LookRotation(Vector3.Cross(Vector3.up, toTarget));
+        if (BallController.heldBall != null && Time.time >= nextShotTime && distance < shotRange)
         {
+            transform.rotation = Quaternion.LookRotation(toTarget);
             BallController.Shoot();
             nextShotTime = Time.time + Random.Range(0.5f, 2f);
         }

@@ -64,7 +64,7 @@ public class BallHolderController : MonoBehaviour
     {
         // Steering moves the transform; only a hit's push lives in the velocity, and it dies out.
         Vector3 v = body.velocity;
-        float keep = Mathf.Max(0f, 1f - pushDamping * Time.fixedDeltaTime);
+        float keep = 1f - pushDamping * Time.fixedDeltaTime;
         body.velocity = new Vector3(v.x * keep, v.y, v.z * keep);
     }
 
@@ -164,7 +164,7 @@ public class BallHolderController : MonoBehaviour
     private IEnumerator CoNewBall()
     {
         yield return new WaitForSeconds(CharData.ShotCoolTime);
-        if (!isDead && heldBall == null)
+        if (!isDead)
         {
             SetSnowBall();
         }

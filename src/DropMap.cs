@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class DropMap : MonoBehaviour
 {
-    public static float alamTime = 2f;
+    public static float alamTime = 3f;
 
     private static List<DropMap> warned = new List<DropMap>();
 

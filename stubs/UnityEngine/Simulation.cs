@@ -288,6 +288,8 @@ namespace UnityEngine
         {
             foreach (var co in routines.ToArray())
             {
+                // A routine whose owner is gone never resumes, even one started in OnDestroy.
+                co.done |= co.owner == null;
                 if (!co.done && Ready(co, endOfFrame))
                 {
                     Step(co);
