@@ -40,8 +40,6 @@ public class GameServer
     int nextUserId = 1;
     int nextBallId = 1;
 
-    public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
-
     public void Start(int port, int players)
     {
         this.players = players;
