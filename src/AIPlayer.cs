@@ -59,8 +59,8 @@ public class AIPlayer : Player
             return;
         }
 
-        // Bots stand side-on and turn to aim only to shoot, so their held ball doesn't screen them
-        // and duels end. A random pause between shots keeps bots beatable.
+        // A standing bot turns side-on (a moving one faces its way) and aims only to shoot, so its
+        // held ball doesn't screen it and duels end. A random pause between shots keeps bots beatable.
         transform.rotation = Quaternion.LookRotation(Vector3.Cross(Vector3.up, toTarget));
         if (BallController.heldBall != null && Time.time >= nextShotTime && distance < shotRange)
         {
