@@ -20,10 +20,6 @@ namespace UnityEngine
 
         public bool GetBool(string name) => GetFloat(name) != 0f;
 
-        public void SetTrigger(string name) => Parameters[name] = 1f;
-
-        public void SetFloat(string name, float value) => Parameters[name] = value;
-
         public float GetFloat(string name) => Parameters.TryGetValue(name, out var value) ? value : 0f;
 
         // One play of every state lasts a second.

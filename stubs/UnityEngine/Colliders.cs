@@ -47,7 +47,6 @@ namespace UnityEngine
         public Vector3 center;
         public float radius = 0.5f;
         public float height = 2f;
-        public int direction = 1;
 
         internal override Vector3 Center => center;
 

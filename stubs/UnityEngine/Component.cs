@@ -1,6 +1,4 @@
 // Stand-in for Unity's UnityEngine.Component and UnityEngine.Behaviour (the engine can't be had here).
-using System;
-
 namespace UnityEngine
 {
     public class Component : Object
@@ -19,17 +17,12 @@ namespace UnityEngine
 
         public string tag
         {
-            get => go.tag;
             set => go.tag = value;
         }
 
         public bool CompareTag(string tag) => go.tag == tag;
-        public void SendMessage(string methodName, object value = null) => go.SendMessage(methodName, value);
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
+        public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
     }
 
@@ -49,7 +42,5 @@ namespace UnityEngine
                 }
             }
         }
-
-        public bool isActiveAndEnabled => isOn;
     }
 }

@@ -18,14 +18,6 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (var type in components)
-            {
-                AddComponent(type);
-            }
-        }
-
         internal GameObject(string name, bool world)
         {
             this.name = name;
@@ -57,7 +49,7 @@ namespace UnityEngine
             }
         }
 
-        public void SendMessage(string methodName, object value = null) => Simulation.SendAll(this, methodName, value);
+        public void SendMessage(string methodName) => Simulation.SendAll(this, methodName, null);
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
@@ -71,13 +63,11 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => comps.OfType<T>().FirstOrDefault();
-        public Component GetComponent(Type type) => comps.FirstOrDefault(type.IsInstanceOfType);
-        public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
 
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
-            Subtree().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.comps.OfType<T>()).ToArray();
+        public T[] GetComponentsInChildren<T>() =>
+            Subtree().Where(g => g.activeInHierarchy).SelectMany(g => g.comps.OfType<T>()).ToArray();
 
         public T GetComponentInParent<T>()
         {
@@ -93,7 +83,6 @@ namespace UnityEngine
         }
 
         public static GameObject Find(string name) => Simulation.world.FirstOrDefault(g => !g.destroyed && g.name == name && g.activeInHierarchy);
-        public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
         public static GameObject[] FindGameObjectsWithTag(string tag) => Simulation.world.Where(g => !g.destroyed && g.tag == tag && g.activeInHierarchy).ToArray();
 
         internal IEnumerable<GameObject> Subtree()

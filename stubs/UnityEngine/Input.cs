@@ -45,8 +45,6 @@ namespace UnityEngine
 
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
 
-        public static bool GetKey(KeyCode key) => false;
-
         public static bool GetKeyDown(KeyCode key) => false;
     }
 }

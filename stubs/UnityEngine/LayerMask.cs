@@ -22,8 +22,6 @@ namespace UnityEngine
             return -1;
         }
 
-        public static string LayerToName(int layer) => names.TryGetValue(layer, out var name) ? name : "";
-
         public static void SetLayerName(int layer, string name)
         {
             names[layer] = name;

@@ -1,5 +1,4 @@
 // Stand-in for Unity's UnityEngine.MonoBehaviour, Coroutine and yield instructions (the engine can't be had here).
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -24,17 +23,7 @@ namespace UnityEngine
             }
         }
 
-        public void StopCoroutine(IEnumerator routine) => Simulation.StopRoutines(c => c.routine == routine);
-
         public void StopAllCoroutines() => Simulation.StopRoutines(c => c.owner == this);
-
-        public void Invoke(string methodName, float time) => StartCoroutine(InvokeLater(methodName, time));
-
-        IEnumerator InvokeLater(string methodName, float time)
-        {
-            yield return new WaitForSeconds(time);
-            Simulation.Send(this, methodName);
-        }
     }
 
     public class YieldInstruction
@@ -63,22 +52,5 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction
     {
-    }
-
-    // Yielded as a nested routine: waits until the predicate holds.
-    public sealed class WaitUntil : IEnumerator
-    {
-        readonly Func<bool> predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public object Current => null;
-        public bool MoveNext() => !predicate();
-        public void Reset()
-        {
-        }
     }
 }

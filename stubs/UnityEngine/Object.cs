@@ -36,16 +36,10 @@ namespace UnityEngine
         {
         }
 
-        public static Object Instantiate(Object original) => Clone(original, null);
-        public static Object Instantiate(Object original, Transform parent) => Clone(original, parent);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Clone(original, parent, position, rotation);
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone(original, parent, position, rotation);
 
-        static Object Clone(Object original, Transform parent, Vector3? position = null, Quaternion? rotation = null)
+        static Object Clone(Object original, Transform parent)
         {
             var src = original as GameObject ?? (original as Component)?.gameObject;
             if (src is null)
@@ -77,11 +71,6 @@ namespace UnityEngine
             {
                 t.position = st.position;
                 t.rotation = st.rotation;
-            }
-            if (position != null)
-            {
-                t.position = position.Value;
-                t.rotation = rotation.Value;
             }
             foreach (var g in go.Subtree())
             {

@@ -67,10 +67,6 @@ namespace UnityEngine
                 v += gravity * dt;
             }
             v *= Math.Max(0, 1 - body.drag * dt);
-            var frozen = body.constraints;
-            if ((frozen & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
-            if ((frozen & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
-            if ((frozen & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0;
             var t = body.transform;
             var own = body.GetComponent<Collider>();
             float before = own != null ? own.bounds.min.y : t.position.y;
@@ -106,55 +102,21 @@ namespace UnityEngine
         }
     }
 
-    [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0,
-        FreezePositionX = 2,
-        FreezePositionY = 4,
-        FreezePositionZ = 8,
-        FreezeRotationX = 16,
-        FreezeRotationY = 32,
-        FreezeRotationZ = 64,
-        FreezePosition = 14,
-        FreezeRotation = 112,
-        FreezeAll = 126
-    }
-
-    public enum ForceMode
-    {
-        Force,
-        Acceleration,
-        Impulse,
-        VelocityChange
+        FreezeRotation = 112
     }
 
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public Vector3 angularVelocity;
         public float mass = 1f;
         public float drag;
         public bool useGravity = true;
         public bool isKinematic;
         public RigidbodyConstraints constraints;
 
-        public Vector3 position
-        {
-            get => transform.position;
-            set => transform.position = value;
-        }
-
-        public void MovePosition(Vector3 position) => transform.position = position;
-
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            if (mode == ForceMode.Force || mode == ForceMode.Impulse)
-            {
-                force /= mass;
-            }
-            velocity += mode == ForceMode.Force || mode == ForceMode.Acceleration ? force * Time.fixedDeltaTime : force;
-        }
+        public void AddForce(Vector3 force) => velocity += force / mass * Time.fixedDeltaTime;
     }
 
     public class Collision
@@ -166,8 +128,6 @@ namespace UnityEngine
 
         public Collider collider { get; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.attachedRigidbody;
     }
 
     public struct Bounds
@@ -183,7 +143,5 @@ namespace UnityEngine
         public Vector3 extents => size * 0.5f;
         public Vector3 min => center - extents;
         public Vector3 max => center + extents;
-
-        public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
     }
 }

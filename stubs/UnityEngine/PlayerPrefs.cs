@@ -33,14 +33,9 @@ namespace UnityEngine
             }
         }
 
-        public static string GetString(string key, string defaultValue = "")
+        public static string GetString(string key)
         {
-            return Data[key] is JsonValue v && v.TryGetValue(out string s) ? s : defaultValue;
-        }
-
-        public static int GetInt(string key, int defaultValue = 0)
-        {
-            return Data[key] is JsonValue v && v.TryGetValue(out int i) ? i : defaultValue;
+            return Data[key] is JsonValue v && v.TryGetValue(out string s) ? s : "";
         }
 
         public static void SetString(string key, string value)
@@ -49,23 +44,9 @@ namespace UnityEngine
             Save();
         }
 
-        public static void SetInt(string key, int value)
-        {
-            Data[key] = value;
-            Save();
-        }
-
-        public static bool HasKey(string key) => Data.ContainsKey(key);
-
         public static void DeleteKey(string key)
         {
             Data.Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            data = new JsonObject();
             Save();
         }
 

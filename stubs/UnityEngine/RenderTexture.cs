@@ -3,19 +3,18 @@ namespace UnityEngine
 {
     public class RenderTexture : Object
     {
-        public int width, height, depth;
+        public int width, height;
         public bool autoGenerateMips = true;
 
-        public RenderTexture(int width, int height, int depth)
+        public RenderTexture(int width, int height)
         {
             this.width = width;
             this.height = height;
-            this.depth = depth;
         }
 
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0)
+        public static RenderTexture GetTemporary(int width, int height, int depthBuffer)
         {
-            return new RenderTexture(width, height, depthBuffer);
+            return new RenderTexture(width, height);
         }
 
         public static void ReleaseTemporary(RenderTexture temp)

@@ -54,10 +54,6 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text))
-        {
-        }
-
         internal TextAsset(byte[] bytes)
         {
             this.bytes = bytes;
@@ -65,7 +61,6 @@ namespace UnityEngine
 
         public byte[] bytes { get; }
         public string text => Encoding.UTF8.GetString(bytes);
-        public override string ToString() => text;
     }
 
     // A blank placeholder: nothing is drawn.

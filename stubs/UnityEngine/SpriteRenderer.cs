@@ -4,7 +4,5 @@ namespace UnityEngine
     public class SpriteRenderer : Component
     {
         public Sprite sprite;
-        public Color color = Color.white;
-        public bool enabled = true;
     }
 }

@@ -6,9 +6,7 @@ namespace UnityEngine
         public static float time => (float)Simulation.now;
         public static float realtimeSinceStartup => time;
         public static float deltaTime { get; internal set; } = Simulation.FrameTime;
-        public static float unscaledDeltaTime => deltaTime;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float timeScale { get; set; } = 1f;
+        public static float fixedDeltaTime { get; } = 0.02f;
         public static int frameCount { get; internal set; }
     }
 }

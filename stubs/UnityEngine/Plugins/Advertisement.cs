@@ -6,7 +6,6 @@ namespace UnityEngine.Advertisements
     public enum ShowResult
     {
         Failed,
-        Skipped,
         Finished
     }
 
@@ -19,12 +18,12 @@ namespace UnityEngine.Advertisements
     {
         public static bool isInitialized { get; private set; }
 
-        public static void Initialize(string gameId, bool testMode = false)
+        public static void Initialize(string gameId)
         {
             isInitialized = true;
         }
 
-        public static bool IsReady(string placementId = null) => isInitialized;
+        public static bool IsReady(string placementId) => isInitialized;
 
         // The ad "plays" at once: Finished, or Failed before Initialize.
         public static void Show(string placementId, ShowOptions options)

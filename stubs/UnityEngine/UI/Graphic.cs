@@ -3,8 +3,6 @@ namespace UnityEngine.UI
 {
     public class Graphic : Behaviour
     {
-        public Color color = Color.white;
-
         public RectTransform rectTransform
         {
             get
