@@ -65,9 +65,12 @@ public sealed class GameScene : FSMState<SceneManager>
             {
                 // Winner Player.
                 Player winner = players.Where(x => !x.BallController.isDead).FirstOrDefault();
-                ResultManager.Instance.AddDeadPlayer(winner.BallController);
-                gameUI.ShowWinner();
-                StartWinnerEvent(winner, m);
+                if (winner != null)
+                {
+                    ResultManager.Instance.AddDeadPlayer(winner.BallController);
+                    gameUI.ShowWinner();
+                    StartWinnerEvent(winner, m);
+                }
                 winnerEvent = true;
 
                 execGameUI = true;
@@ -101,9 +104,12 @@ public sealed class GameScene : FSMState<SceneManager>
             {
                 // Winner Player.
                 Player winner = players.Where(x => !x.BallController.isDead).FirstOrDefault();
-                ResultManager.Instance.AddDeadPlayer(winner.BallController);
-                gameUI.ShowWinner();
-                StartWinnerEvent(winner, m);
+                if (winner != null)
+                {
+                    ResultManager.Instance.AddDeadPlayer(winner.BallController);
+                    gameUI.ShowWinner();
+                    StartWinnerEvent(winner, m);
+                }
                 winnerEvent = true;
             }
         }
@@ -236,8 +242,7 @@ public sealed class GameScene : FSMState<SceneManager>
         var nickName = GameObject.Instantiate<GameObject>(Resources.Load<GameObject>("prefab/PlayerName"), gameObject.transform);
         nickName.transform.localScale = new Vector3(0.08f, 0.08f, 0.08f);
         nickName.transform.localPosition = new Vector3(0f, 1.2f, 0f);
-        // The name argument is ignored here; bots get another fresh random name.
-        player.BallController.PlayerName = mySelf ? Singleton<GlobalData>.Instance.GlobalGameData.NickName : Singleton<SettingManager>.Instance.GetName();
+        player.BallController.PlayerName = name;
         player.BallController.Rating = rating;
         player.BallController.MySelf = mySelf;
         player.BallController.CharData = charInfo;
@@ -322,7 +327,7 @@ public sealed class GameScene : FSMState<SceneManager>
                 foreach (var client in players)
                     client.BallController.GameStarted = true;
                 gameStarted = true;
-                Singleton<GlobalData>.Instance.StartCoroutine(coDropMap());
+                Singleton<SceneManager>.Instance.StartCoroutine(coDropMap());
             });
         }
     }

@@ -58,6 +58,7 @@ public class GlobalData : Singleton<GlobalData>
     public void Clear()
     {
         PlayerPrefs.DeleteKey(GAMEDATA_KEY);
+        GlobalGameData = new GameData();
     }
 
     public void Save()

@@ -45,6 +45,7 @@ public class PoolData
     {
         _resourceObj = null;
         _poolObjects.Clear();
+        Count = 0;
     }
 
     public GameObject[] PreLoad(string path, int count)
@@ -97,6 +98,8 @@ public class PoolData
             newObjs[i].transform.SetParent(ObjectPool.Instance.transform);
             _poolObjects.Add(newObjs[i]);
         }
+
+        CalcMaxCount();
 
         return newObjs;
     }

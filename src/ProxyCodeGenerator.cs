@@ -414,7 +414,10 @@ public class SyncList<T> : ISyncList, IList<T>
     {
         // Resends the current item at index without changing it. Use it after changing fields of
         // an item in place.
-        WriteCommand(SyncListOperation.OP_DIRTY, index, m_Objects[index]);
+        lock (m_Objects)
+        {
+            WriteCommand(SyncListOperation.OP_DIRTY, index, m_Objects[index]);
+        }
     }
 
     public T this[int i]

@@ -23,4 +23,15 @@ public class LaunchTests
         Assert.NotNull(World.Find("StartUI"));
         Assert.Equal("Tester", World.Text("NickName"));
     }
+
+    // Cleared data stays cleared when the game saves on shutdown.
+    [Fact]
+    public void ClearedDataIsNotSavedBackOnShutdown()
+    {
+        World.Start();
+        Singleton<GlobalData>.Instance.Clear();
+        Object.Destroy(Singleton<GlobalData>.Instance.gameObject);
+        Simulation.Frame();
+        Assert.DoesNotContain("Tester", PlayerPrefs.GetString(GlobalData.GAMEDATA_KEY));
+    }
 }

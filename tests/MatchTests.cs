@@ -148,6 +148,41 @@ public class MatchTests
         Assert.Same(me.transform, path.target);
     }
 
+    // The last two falling together leave no winner: the exit still shows, nothing throws.
+    [Fact]
+    public void WhenTheLastTwoFallTogetherTheMatchEndsWithoutAWinner()
+    {
+        var console = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            foreach (var meFirst in new[] { false, true })
+            {
+                Play();
+                var bots = Bots();
+                Drop(meFirst ? Me() : bots[2]);
+                Drop(bots[0]);
+                Drop(bots[1]);
+                var last = new[] { meFirst ? bots[2] : Me(), bots[3] };
+                foreach (var p in last)
+                {
+                    p.transform.position = new Vector3(30, 0, 5 * Array.IndexOf(Players(), p));
+                    p.PlayerRigidBody.velocity = Vector3.zero;
+                }
+                Simulation.Run(1.5f);
+                Assert.All(last, p => Assert.True(p.BallController.isDead));
+                Assert.NotNull(World.Find("Restart"));
+                Assert.Null(World.Find("WinnerImage"));
+            }
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.DoesNotContain("Exception", log.ToString());
+    }
+
     // Job 13.
     [Fact]
     public void ExitGivesTheAdGemThenTheStartScreenShowsRankAndRatingReportsAndSaves()

@@ -84,6 +84,39 @@ public class NetworkTests
         }
     }
 
+    // The drops of an online match end with it and never reach the start screen.
+    [Fact]
+    public void OnlineDropsStopWhenTheMatchEnds()
+    {
+        World.Start();
+        GameScene.UseRemoteServer = true;
+        var console = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(TextWriter.Synchronized(log));
+        try
+        {
+            World.Click("Start");
+            Receive(false, "OnEnterRPC", 7, 41);
+            Receive(false, "OnUserInfoRPC", 41, "Me", 1, 0, 0f, 0f);
+            Receive(false, "OnUserInfoRPC", 42, "Foe", 1, 0, 2f, 2f);
+            Receive(false, "OnGameStartRPC");
+            Simulation.Run(4f);
+            var me = World.Find("Player").GetComponent<Player>();
+            Assert.True(me.BallController.GameStarted);
+            me.transform.position = new Vector3(30, 0, 0);
+            Simulation.Run(1.5f);
+            World.Click("Restart");
+            Assert.NotNull(World.Find("StartUI"));
+            Simulation.Run(10f);
+        }
+        finally
+        {
+            Console.SetOut(console);
+            GameScene.UseRemoteServer = false;
+        }
+        Assert.DoesNotContain("coDropMap", log.ToString());
+    }
+
     [Fact]
     public void HandlerHashesAreFixedAcrossProcessesAndDistinct()
     {

@@ -30,6 +30,14 @@ public class PoolTests
             Assert.True(stray == null);
             World.Start();
             Assert.Equal(2, Simulation.Objects.Count(o => o.name == "AttackedEffect" && !o.activeSelf));
+            var data = new PoolData();
+            data.PreLoad("effect/AttackedEffect", 2);
+            data.Acquire();
+            data.Acquire();
+            data.Clear();
+            data.PreLoad("effect/AttackedEffect", 2);
+            data.Acquire();
+            Assert.Equal((1, 2), (data.Count, data.Capacity));
         }
         finally
         {
