@@ -23,13 +23,16 @@ public class MatchTests
         Simulation.Run(3.6f);
     }
 
-    // Off the map, apart from the others: the fall reaches the DeadArea.
-    static void Drop(Player p)
+    // Off the map, apart from the others: the falls reach the DeadArea in the same frame.
+    static void Drop(params Player[] fallers)
     {
-        p.transform.position = new Vector3(30, 0, 5 * Array.IndexOf(Players(), p));
-        p.PlayerRigidBody.velocity = Vector3.zero;
+        foreach (var p in fallers)
+        {
+            p.transform.position = new Vector3(30, 0, 5 * Array.IndexOf(Players(), p));
+            p.PlayerRigidBody.velocity = Vector3.zero;
+        }
         Simulation.Run(1.5f);
-        Assert.True(p.BallController.isDead);
+        Assert.All(fallers, p => Assert.True(p.BallController.isDead));
     }
 
     static bool Within(float seconds, Func<bool> check)
@@ -134,11 +137,7 @@ public class MatchTests
     public void LastOneLeftGetsTheWinnerImagePodiumAnimationAndCameraPath()
     {
         Play();
-        foreach (var bot in Bots())
-        {
-            bot.transform.position = new Vector3(30, 0, 5 * Array.IndexOf(Players(), bot));
-        }
-        Simulation.Run(2f);
+        Drop(Bots());
         var me = Me();
         Assert.NotNull(World.Find("WinnerImage"));
         Assert.True(Vector3.Distance(new Vector3(-4.46f, 0, -2.32f), me.transform.position) < 0.01f);
@@ -164,14 +163,7 @@ public class MatchTests
                 Drop(meFirst ? Me() : bots[2]);
                 Drop(bots[0]);
                 Drop(bots[1]);
-                var last = new[] { meFirst ? bots[2] : Me(), bots[3] };
-                foreach (var p in last)
-                {
-                    p.transform.position = new Vector3(30, 0, 5 * Array.IndexOf(Players(), p));
-                    p.PlayerRigidBody.velocity = Vector3.zero;
-                }
-                Simulation.Run(1.5f);
-                Assert.All(last, p => Assert.True(p.BallController.isDead));
+                Drop(meFirst ? bots[2] : Me(), bots[3]);
                 Assert.NotNull(World.Find("Restart"));
                 Assert.Null(World.Find("WinnerImage"));
             }
