@@ -2,12 +2,7 @@ using UnityEngine;
 public sealed class NickNameScene : FSMState<SceneManager>
 {
     /// <summary> 사용자 닉네임 설정 씬 </summary>
-    public static NickNameScene Instance => Instance1;
-
-    /// <summary>
-    /// Instance and Instance1 return the same object.
-    /// </summary>
-    public static NickNameScene Instance1 { get; } = new NickNameScene();
+    public static NickNameScene Instance { get; } = new NickNameScene();
 
     private NickNameScene()
     {
