@@ -27,7 +27,7 @@ public class ReceivePacketHandler
             info.ParamTypes.AddRange(me.GetParameters().Select(x => x.ParameterType));
             // The delegate type is built from the parameter types plus the return type, and no
             // target is given, so handlers are bound as static methods.
-            info.MethodDelegate = me.CreateDelegate(Expression.GetDelegateType(me.GetParameters().Select((ParameterInfo parameter) => parameter.ParameterType).Concat(new Type[] { me.ReturnType }).ToArray()));
+            info.MethodDelegate = me.CreateDelegate(Expression.GetDelegateType(me.GetParameters().Select(x => x.ParameterType).Concat(new Type[] { me.ReturnType }).ToArray()));
             // Only these three method names are exempt from authentication. Renaming one of them
             // changes its Authenticate flag.
             info.Authenticate = (me.Name != "LoginCommand" &&
@@ -224,12 +224,10 @@ public class SyncList<T> : ISyncList, IList<T>
     /// </summary>
     public SyncList()
     {
-        var fields = typeof(T).GetFields();
         // Fields are ordered by metadata token, which follows declaration order. This gives the
         // same field order when writing and when reading, and reflection order alone does not
         // promise that.
-        var OrderedFields = fields.OrderBy(field => field.MetadataToken);
-        m_FieldInfos = new List<FieldInfo>(OrderedFields);
+        m_FieldInfos = new List<FieldInfo>(typeof(T).GetFields().OrderBy(field => field.MetadataToken));
     }
 
     protected virtual void SerializeItem(SyncBuffer buffer, T item)
@@ -263,7 +261,7 @@ public class SyncList<T> : ISyncList, IList<T>
             buffer.WriteInt(m_Objects.Count);
             for (int i = 0; i < m_Objects.Count; ++i)
             {
-                buffer.WriteByte(0);
+                buffer.WriteByte((byte)SyncListOperation.OP_ADD);
                 buffer.WriteInt(i);
                 SerializeItem(buffer,m_Objects[i]);
             }
