@@ -173,7 +173,7 @@ public class ObjectPool : MonoBehaviour
 		    assetData = CreatePoolData(assetName);
 		    assetData.AssetName = assetName;
 		    assetData.AssetPath = path;
-		    assetData.PreLoad(path, 1);
+		    assetData.PreLoad(path, DefaultBufferAmount);
 	    }
 
 	    return assetData.Acquire();
@@ -238,7 +238,7 @@ public class ObjectPool : MonoBehaviour
 		assetData = CreatePoolData(prefabObj.name);
 		assetData.AssetName = prefabObj.name;
 		assetData.FromResourceFolder = false;
-		assetData.PreLoadPrefab(prefabObj, 1);
+		assetData.PreLoadPrefab(prefabObj, DefaultBufferAmount);
 		return assetData.Acquire();
 	}
 

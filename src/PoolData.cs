@@ -63,7 +63,7 @@ public class PoolData
                 newObjs = new GameObject[count];
                 for (var i = 0; i < count; i++)
                 {
-                    newObjs[i] = UnityEngine.Object.Instantiate(_resourceObj) as GameObject;
+                    newObjs[i] = UnityEngine.Object.Instantiate(_resourceObj);
                     newObjs[i].name = _resourceObj.name;
                     newObjs[i].SetActive(false);
                     newObjs[i].transform.SetParent(ObjectPool.Instance.transform);
@@ -191,9 +191,9 @@ public class PoolData
     {
         for (var i = 0; i < increment; ++i)
         {
-            var newEffect = UnityEngine.Object.Instantiate(_resourceObj);
-            newEffect.name = _resourceObj.name;
-            _poolObjects.Add(newEffect);
+            var newObj = UnityEngine.Object.Instantiate(_resourceObj);
+            newObj.name = _resourceObj.name;
+            _poolObjects.Add(newObj);
 
             CalcMaxCount ();
         }
