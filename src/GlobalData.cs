@@ -76,20 +76,20 @@ public class GlobalData : Singleton<GlobalData>
     /// </summary>
     public void AddPurchaseCharacter(int id)
     {
-        List<int> tmp = new List<int>();
+        List<int> purchased = new List<int>();
         if (GlobalGameData.PurchaseCharacters != null)
-            tmp.AddRange(GlobalGameData.PurchaseCharacters);
-        tmp.Add(id);
-        GlobalGameData.PurchaseCharacters = tmp.ToArray();
+            purchased.AddRange(GlobalGameData.PurchaseCharacters);
+        purchased.Add(id);
+        GlobalGameData.PurchaseCharacters = purchased.ToArray();
         Save();
     }
 
     public bool HasCharacter(int id)
     {
-        List<int> tmp = new List<int>();
+        List<int> purchased = new List<int>();
         if (GlobalGameData.PurchaseCharacters != null)
-            tmp.AddRange(GlobalGameData.PurchaseCharacters);
-        return tmp.Where(x => x == id).Any();
+            purchased.AddRange(GlobalGameData.PurchaseCharacters);
+        return purchased.Where(x => x == id).Any();
     }
 
     /// <summary>
@@ -97,15 +97,13 @@ public class GlobalData : Singleton<GlobalData>
     /// </summary>
     public string GetRatingIcon(long rating)
     {
-        ICollection<RatingInfo> col = RatingInfoTable.TableData.Values;
-        return col.Where(x => x.MinRating <= rating && x.MaxRating >= rating).Select(x => x.Icon).FirstOrDefault();
+        return RatingInfoTable.TableData.Values.Where(x => x.MinRating <= rating && x.MaxRating >= rating).Select(x => x.Icon).FirstOrDefault();
     }
 
     public int GetRatingGrade(long rating)
     {
-        ICollection<RatingInfo> col = RatingInfoTable.TableData.Values;
         // Returns 0 when no range holds the rating.
-        return col.Where(x => x.MinRating <= rating && x.MaxRating >= rating).Select(x => x.Grade).FirstOrDefault();
+        return RatingInfoTable.TableData.Values.Where(x => x.MinRating <= rating && x.MaxRating >= rating).Select(x => x.Grade).FirstOrDefault();
     }
 
     public void AddGem(int gem)

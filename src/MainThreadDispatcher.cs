@@ -21,14 +21,14 @@ public class MainThreadDispatcher : MonoBehaviour
 
     void Awake()
     {
-        var tmp = this.GetComponent<MainThreadDispatcher>();
+        var component = this.GetComponent<MainThreadDispatcher>();
         if (_instance == null)
         {
-            _instance = tmp;
+            _instance = component;
 
             DontDestroyOnLoad(this.gameObject);
         }
-        else if (_instance != tmp)
+        else if (_instance != component)
         {
             Destroy(this.gameObject);
         }
